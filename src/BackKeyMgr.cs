@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// バックキー(Androidの戻るボタン)を管理するClass

@@ -112,6 +112,8 @@ public class SystemMgr : MonoBehaviour {
 		_zombiesGroup = GameObject.Find("Zombies").transform; // 좀비그룹연결
 
 		BgmCall();
+
+		StartGame(); // 게임시작
 	}
 
 	/// <summary>
@@ -225,7 +227,6 @@ public class SystemMgr : MonoBehaviour {
 			_thisZombieObj.transform.parent = _thisZombi.transform;
 			
 			_thisZombi.transform.parent = _zombiesGroup.transform;
-			_thisZombi.transform.parent = _thisZombi.transform;
 			// The box is placed at the chosen spawn point only after the parent is set.
 			_thisZombi.transform.position = _spawnPostion[_spwanPosNum].transform.position;
 			
