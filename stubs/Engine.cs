@@ -42,7 +42,6 @@ namespace UnityEngine
             Engine._objects.Add(this);
         }
 
-        public bool activeSelf => _active;
         public bool activeInHierarchy => _active && !_gone && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -164,7 +163,7 @@ namespace UnityEngine
         internal static string _nextLevel;
 
         // Two colliders closer than this touch.
-        public const float ContactDistance = 0.5f;
+        const float ContactDistance = 0.5f;
         // The scene builder of each level, as the host registers them.
         public static readonly Dictionary<string, Action> Levels = new Dictionary<string, Action>();
         public static string Level;
