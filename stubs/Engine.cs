@@ -203,6 +203,7 @@ namespace UnityEngine
         static void Remove(GameObject o)
         {
             o._gone = true;
+            o.transform.parent = null;
             _objects.Remove(o);
             _routines.RemoveAll(r => r._owner.gameObject == o);
             foreach (var child in o.transform._children.ToList()) Remove(child.gameObject);
