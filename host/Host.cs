@@ -12,6 +12,8 @@ public static class Host
 {
     // What a button that isn't a BN_SendMessageWithString sends when tapped: target, message, value.
     static readonly Dictionary<GameObject, (GameObject, string, object)> _buttons = new Dictionary<GameObject, (GameObject, string, object)>();
+    // What the scene's gaze trigger on an object with no SetGazedAt of its own sends: target, message.
+    static readonly Dictionary<GameObject, (GameObject, string)> _gazeTriggers = new Dictionary<GameObject, (GameObject, string)>();
     static GameObject _gazed;
 
     static void Main()
@@ -54,6 +56,7 @@ public static class Host
                 // The Cardboard gaze: the object looked away from hears false, the one looked at true.
                 if (_gazed != null && _gazed != target && _gazed.activeInHierarchy) _gazed.SendMessage("SetGazedAt", false, SendMessageOptions.DontRequireReceiver);
                 target.SendMessage("SetGazedAt", true, SendMessageOptions.DontRequireReceiver);
+                if (_gazeTriggers.TryGetValue(target, out var trigger)) trigger.Item1.SendMessage(trigger.Item2);
                 _gazed = target;
                 break;
             case "back":
@@ -178,6 +181,9 @@ public static class Host
         system._bulletItem = Place(Make("Item", typeof(BoxCollider)), null, 2, 1.5f, 5);
         system._bulletItem.tag = "Item";
         system._bulletItem.SetActive(false);
+        // Looking at the ammo item shoots it.
+        _gazeTriggers.Clear();
+        _gazeTriggers[system._bulletItem] = (player, "Fire");
         system._skyboxMaterial = new Material();
         Make("Directional light", typeof(Light));
         system._gameoverUi = Make("GameOverUI");

@@ -35,8 +35,8 @@ public class TitleMgr : MonoBehaviour {
             _mainCam.VRModeEnabled = false;
         }
         _goldCountLabel = GameObject.Find("Tx_GoldCount").GetComponent<UILabel>();
-        // Groups thousands, so 12345 shows as 12,345.
-        _goldCountLabel.text = _goldCount.ToString("###,###");
+        // Groups thousands, so 12345 shows as 12,345 and no gold as 0.
+        _goldCountLabel.text = _goldCount.ToString("#,##0");
         _isVr = true;
         if (PlayerPrefs.GetInt("GameMod") == 0)
         {
@@ -68,7 +68,7 @@ public class TitleMgr : MonoBehaviour {
         _goldCount -= _UseGoldCount;
         PlayerPrefs.SetInt("UserGold", _goldCount);
         _goldCountLabel = GameObject.Find("Tx_GoldCount").GetComponent<UILabel>();
-        _goldCountLabel.text = _goldCount.ToString("###,###");
+        _goldCountLabel.text = _goldCount.ToString("#,##0");
     }
 
     void GotoVr()

@@ -31,7 +31,11 @@ public class Zombies : MonoBehaviour
 
     public void SetGazedAt(bool gazedAt)
     {
-        Controller._controller.Fire();
+        // Only the gaze landing on the zombie fires; spawning and looking away don't.
+        if (gazedAt)
+        {
+            Controller._controller.Fire();
+        }
     }
 
     IEnumerator Hit()
@@ -39,8 +43,9 @@ public class Zombies : MonoBehaviour
         _hp -= _damage;
         _zombieObj.Play("Zombie_Hit");
         
-        // Counters and respawn are signalled at once. The object is removed 0.2 s later.
-        if(_hp <= 0)
+        // Counters and respawn are signalled at once, by the hit that takes the HP to 0 alone. The
+        // object is removed 0.2 s later.
+        if(_hp <= 0 && _hp + _damage > 0)
         {
             SystemMgr._systemMgr.SendMessage("KillCountUp");
             SystemMgr._systemMgr.SendMessage("GoldCountUp");

@@ -62,8 +62,9 @@ public class GameTests
     {
         Game(("MapNumber", 1), ("WeaponState1", 1), ("WeaponState2", 10), ("WeaponState3", 10));
         Host.Do("wait 4.5");
-        // The shots fired as the zombies came have lived out their time.
+        // Zombies coming fire no shot.
         Assert.Null(GameObject.Find("Bullet(Clone)"));
+        Assert.Equal(20, System._bulletCount);
         var zombie = AllZombies()[0];
         int bullets = System._bulletCount;
         Host.Do("look " + zombie.gameObject.name);
@@ -109,6 +110,13 @@ public class GameTests
         Assert.Contains("Tx_GoldCount: " + (100 + 10 * kills), screen);
         Assert.Contains("play: clip3", screen);
         Assert.False(zombie.activeInHierarchy);
+        // A zombie hit again in its 0.2 s death wait counts and pays once.
+        var next = AllZombies()[0];
+        next.SendMessage("Hit");
+        next.SendMessage("Hit");
+        Host.Do("wait 1");
+        Assert.Equal((kills + 1).ToString(), Find<UILabel>("Tx_KillCount").text);
+        Assert.Equal(100 + 10 * (kills + 1), PlayerPrefs.GetInt("UserGold"));
     }
 
     [Fact]
@@ -120,7 +128,7 @@ public class GameTests
         Assert.NotNull(GameObject.Find("Item"));
         LookAtAZombie();
         Host.Do("wait 0.6");
-        // Looking away from a zombie fires too: at the item.
+        // Looking at the item shoots it.
         Host.Do("look Item");
         Assert.True(System._bulletCount < 20);
         Host.Do("wait 1");
