@@ -6,8 +6,8 @@ public class ZTest : MonoBehaviour
     public UILabel _text;
     void Start()
     {
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen on.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void OnMouseDown()

@@ -85,6 +85,11 @@ namespace UnityEngine
         public static int sleepTimeout = -2;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public static class Random
     {
         static readonly System.Random _random = new System.Random();
