@@ -90,19 +90,19 @@ public class UpgradeMgr : MonoBehaviour
         {
             _bnDamage.color = new Color(0.7f, 0.7f, 0.7f);
             _bnDamage.gameObject.GetComponent<BoxCollider>().enabled = false;
-            _glodCountDamage.color = new Color(1, 0, 0);
+            _glodCountDamage.color = Color.red;
         }
         if (_goldFirerate > TitleMgr._titleMgr._goldCount)
         {
             _bnFireRate.color = new Color(0.7f, 0.7f, 0.7f);
             _bnFireRate.gameObject.GetComponent<BoxCollider>().enabled = false;
-            _glodCountFirerate.color = new Color(1, 0, 0);
+            _glodCountFirerate.color = Color.red;
         }
         if (_glodRange > TitleMgr._titleMgr._goldCount)
         {
             _bnRange.color = new Color(0.7f, 0.7f, 0.7f);
             _bnRange.gameObject.GetComponent<BoxCollider>().enabled = false;
-            _glodCountRange.color = new Color(1, 0, 0);
+            _glodCountRange.color = Color.red;
         }
 
     }

@@ -16,7 +16,10 @@ namespace UnityEngine
         public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     }
 
-    public record struct Color(float r, float g, float b, float a = 1f);
+    public record struct Color(float r, float g, float b, float a = 1f)
+    {
+        public static Color red => new Color(1, 0, 0);
+    }
 
     public enum KeyCode { Escape }
 
