@@ -30,7 +30,7 @@ public class Controller : MonoBehaviour {
 		}
 		_lastFireTime = Time.time;
 
-		GameObject _bullet = Instantiate(_bulletPrefab) as GameObject;
+		GameObject _bullet = Instantiate(_bulletPrefab);
 		_bullet.transform.position = _muzzle.position;
 		_bullet.transform.eulerAngles = _muzzle.eulerAngles;
 		// A bullet lives 1 s: level 0 flies 10 units, level 10 flies 20.

@@ -217,10 +217,10 @@ public class SystemMgr : MonoBehaviour {
 	private void ZombiesSpawn (int _zombiNum, int _spwanPosNum) {
 		// Caps total zombies per level at 50, matching the kill count that ends the level.
 		if(_zombieAppearCount < 50) {
-			GameObject _thisZombi = Instantiate(_zombieBox) as GameObject;
+			GameObject _thisZombi = Instantiate(_zombieBox);
 			_thisZombi.name = "Zombie" + _zombiNum;
 
-			GameObject _thisZombieObj = Instantiate(_zombiesObj[_zombiNum]) as GameObject;
+			GameObject _thisZombieObj = Instantiate(_zombiesObj[_zombiNum]);
 			_thisZombieObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 			// The model is scaled to half size and attached under the box holding the Zombies
 			// component.
