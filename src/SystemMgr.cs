@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-#region UI
-using System.Collections.Generic;
-#endregion
-
 public class SystemMgr : MonoBehaviour {
 
 #region 전역
