@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TitleTests;
 
-// Jobs 4 to 10: the game scene, entered from the title through GotoVr with the map saved first.
+// The game scene, entered from the title through GotoVr with the map saved first.
 public class GameTests
 {
     static SystemMgr System => SystemMgr._systemMgr;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 14: scripts that no scene of the host holds, on objects built as a scene would.
+// Scripts that no scene of the host holds, on objects built as a scene would.
 public class ScriptTests
 {
     // Hears a back button's message with its string, and the state it came in.

@@ -4,7 +4,7 @@ using Xunit;
 // The engine's state is static: the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Jobs 1 to 3: the title scene as the host builds it, with the PlayerPrefs each sets first.
+// The title scene as the host builds it, with the PlayerPrefs each sets first.
 public class TitleTests
 {
     internal static string Title(params (string key, int value)[] prefs)
